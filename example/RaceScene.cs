@@ -99,7 +99,7 @@ public static class RaceScene {
 		Load();
 		PlayerLoop.Frame(0.02f);
 		// The cars start inside the "Start" mark; with no physics engine the host reports it.
-		Track start=Object.FindObjectOfType<Track>();
+		Transform start=GameObject.Find("Start").transform;
 		foreach(MoveCar m in Object.FindObjectsOfType(typeof(MoveCar))) start.SendMessage("OnTriggerEnter",m.GetComponentInChildren<Collider>());
 		AudioSource sounds=MySounds.tracks.audio;
 		for(int s=0;s<=10;s++){

@@ -106,15 +106,17 @@ public static class PlayerLoop {
 	/// started in the same pass.
 	/// </summary>
 	static void Each(string method){
+		List<MonoBehaviour> running=null;
 		for(bool again=true; again;){
 			again=false;
-			foreach(MonoBehaviour mb in Running()) if(!mb.started){
+			running=Running();
+			foreach(MonoBehaviour mb in running) if(!mb.started){
 				mb.started=true;
 				again=true;
 				Call(mb,"Start",null);
 			}
 		}
-		foreach(MonoBehaviour mb in Running()) if(mb && mb.enabled) Call(mb,method,null);
+		foreach(MonoBehaviour mb in running) if(mb && mb.enabled) Call(mb,method,null);
 	}
 
 	internal static void Call(Component c, string method, object arg){
