@@ -66,8 +66,8 @@ public static class RaceScene {
 		GameObject sounds=new GameObject("Sounds");
 		sounds.AddComponent<AudioSource>();
 		MySounds player=sounds.AddComponent<MySounds>();
-		player.clips=new AudioClip[5];
 		string[] clips={ "Win", "GameOver", "Track_end", "Track_go", "Track_crush" };
+		player.clips=new AudioClip[clips.Length];
 		for(int i=0;i<clips.Length;i++) player.clips[i]=new AudioClip{ name=clips[i] };
 		
 		new GameObject("Musor").AddComponent<MusorCleaner>();
@@ -91,7 +91,7 @@ public static class RaceScene {
 		box.AddComponent<AddForce>();
 	}
 	
-	static string Text(string name){
+	public static string Text(string name){
 		return GameObject.Find(name).GetComponent<TextMesh>().text;
 	}
 	

@@ -21,10 +21,6 @@ public class RaceTests {
 		for(float end=Time.time+game_seconds; Time.time<end;) PlayerLoop.Frame(0.02f);
 	}
 	
-	static string Text(string name){
-		return GameObject.Find(name).GetComponent<TextMesh>().text;
-	}
-	
 	static string Center { get{ return Object.FindObjectOfType<MyCenterText>().GetComponent<TextMesh>().text; } }
 	static List<string> Played { get{ return MySounds.tracks.audio.played; } }
 	static MoveCar[] Cars { get{ return (MoveCar[])Object.FindObjectsOfType(typeof(MoveCar)); } }
@@ -134,16 +130,16 @@ public class RaceTests {
 	public void MarksCountLapsAndPlaceOnTheHud(){
 		Run(0.1f);
 		Enter("Start",player);
-		Assert.Equal("1/3",Text("CurrentLap"));
-		Assert.Equal("1 th",Text("CurrentPlace"));
+		Assert.Equal("1/3",RaceScene.Text("CurrentLap"));
+		Assert.Equal("1 th",RaceScene.Text("CurrentPlace"));
 		Bots[0].GetComponent<CarOnTheTrack>().marks_summary=6;
 		Lap(player);
-		Assert.Equal("2/3",Text("CurrentLap"));
-		Assert.Equal("2 th",Text("CurrentPlace"));
+		Assert.Equal("2/3",RaceScene.Text("CurrentLap"));
+		Assert.Equal("2 th",RaceScene.Text("CurrentPlace"));
 		Assert.DoesNotContain("Track_end",Played);
 		Lap(player);
-		Assert.Equal("3/3",Text("CurrentLap"));
-		Assert.Equal("1 th",Text("CurrentPlace"));
+		Assert.Equal("3/3",RaceScene.Text("CurrentLap"));
+		Assert.Equal("1 th",RaceScene.Text("CurrentPlace"));
 		Assert.Contains("Track_end",Played);
 	}
 	
@@ -183,7 +179,7 @@ public class RaceTests {
 	public void ChaseCameraShowsSpeedAndCinemaAndScreenshotModesWork(){
 		player.rigidbody.velocity=new Vector3(0,0,25);
 		Run(2);
-		Assert.Equal("90 KM/H",Text("CurrentSpeed"));
+		Assert.Equal("90 KM/H",RaceScene.Text("CurrentSpeed"));
 		Vector3 cam=Object.FindObjectOfType<CameraFollowCar>().transform.position-player.transform.position;
 		Assert.True(cam.z<-10 && cam.y>3);
 		
@@ -260,7 +256,7 @@ public class RaceTests {
 		CarOnTheTrack bot=Bots[0].GetComponent<CarOnTheTrack>();
 		bot.marks_summary=1;
 		Enter("Start",player);
-		Assert.Equal("2 th",Text("CurrentPlace"));
+		Assert.Equal("2 th",RaceScene.Text("CurrentPlace"));
 		Assert.Equal(1,player.GetComponent<CarOnTheTrack>().GetPlace());
 		Assert.Equal(1,bot.GetPlace());
 	}
@@ -275,7 +271,7 @@ public class RaceTests {
 		track.ResetToMark();
 		Enter("Start",player);
 		Assert.Equal(1,track.marks_summary);
-		Assert.Equal("1/3",Text("CurrentLap"));
+		Assert.Equal("1/3",RaceScene.Text("CurrentLap"));
 	}
 	
 	[Fact]
