@@ -110,9 +110,9 @@ public class MoveCar : MonoBehaviour {
 		mdc+=bonus_rpm;
 		// Braking adds drag from rpm. Example: 1000 rpm gives 300 on a rear wheel.
 		if(wheelBL.enabled) wheelBL.brakeTorque=breake_volume*mdc+Mathf.Abs(wheelBL.rpm)*0.3f;
-		if(wheelFL.enabled) wheelFL.brakeTorque=breake_volume*mdc+Mathf.Abs(wheelBL.rpm)*0.1f;
+		if(wheelFL.enabled) wheelFL.brakeTorque=breake_volume*mdc+Mathf.Abs(wheelFL.rpm)*0.1f;
 		if(wheelBR.enabled) wheelBR.brakeTorque=breake_volume*mdc+Mathf.Abs(wheelBR.rpm)*0.3f;
-		if(wheelFR.enabled) wheelFR.brakeTorque=breake_volume*mdc+Mathf.Abs(wheelBL.rpm)*0.1f;
+		if(wheelFR.enabled) wheelFR.brakeTorque=breake_volume*mdc+Mathf.Abs(wheelFR.rpm)*0.1f;
 		
 		
 		if(audio){

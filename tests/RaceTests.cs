@@ -71,6 +71,8 @@ public class RaceTests {
 	[Fact]
 	public void DrivingSetsTorqueBrakesSteeringAndEngineSound(){
 		player.wheelBL.rpm=player.wheelBR.rpm=1000;
+		player.wheelFL.rpm=2000;
+		player.wheelFR.rpm=3000;
 		Run(1);
 		Assert.Equal(0,player.wheelBL.motorTorque);
 		Assert.Equal(800,player.wheelBL.brakeTorque,3);
@@ -81,7 +83,8 @@ public class RaceTests {
 		Assert.Equal(500,player.wheelBL.motorTorque);
 		Assert.Equal(0,player.wheelFL.motorTorque);
 		Assert.Equal(300,player.wheelBL.brakeTorque,3);
-		Assert.Equal(100,player.wheelFL.brakeTorque,3);
+		Assert.Equal(200,player.wheelFL.brakeTorque,3);
+		Assert.Equal(300,player.wheelFR.brakeTorque,3);
 		Assert.Equal(25,player.wheelFR.transform.localEulerAngles.y,3);
 		Assert.Equal(0.5f,player.audio.volume,3);
 		Assert.Equal(0.5f,player.audio.pitch,3);
