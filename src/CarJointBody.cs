@@ -22,7 +22,7 @@ public class CarJointBody : MonoBehaviour {
 		// Slow motion only starts when the torn part is within the camera's follow distance of the
 		// camera target.
 		if((CameraFollowCar.this_cam_inst.target.position-transform.position).magnitude<CameraFollowCar.this_cam_inst.dist){
-			Time.timeScale=0.3f;
+			Time.timeScale=CarUI.bulet_t_scale;
 			CarUI.bullet_time=1.0f;
 		}
 		if(transform.parent.parent && transform.parent.parent.GetComponent<WheelCollider>()){

@@ -5,8 +5,8 @@ public class CarUI : MScene {
 	public Transform player_car;
 	
 	/// <summary>
-	/// This must equal the scale set in CarJointBody.Detach. Normal speed only comes back when the
-	/// two match.
+	/// The slow-motion scale that CarJointBody.Detach sets. Normal speed only comes back while the
+	/// scale is still this one.
 	/// </summary>
 	public const float bulet_t_scale=0.3f;
 	public static float bullet_time=0;
