@@ -70,9 +70,8 @@ public class InitCars : MonoBehaviour {
 	}
 	
 	void SetRandomColor(Transform car){
-		Transform a=car;
 		int n=Random.Range(0,car_colors.Length);
-		foreach(Renderer obj in a.GetComponentsInChildren<Renderer>()){
+		foreach(Renderer obj in car.GetComponentsInChildren<Renderer>()){
 			
 			// Only materials made from car_colors[0] are recoloured, so that entry is the base
 			// paint. An empty car_colors throws here.
