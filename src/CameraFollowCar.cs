@@ -85,7 +85,7 @@ public class CameraFollowCar : MonoBehaviour {
 			// Heading follows velocity only above 1.1 speed with some horizontal motion; otherwise
 			// it orbits 5 degrees per second.
 			if(look_vel.magnitude > 1.1f && (look_vel.x!=0 || look_vel.z!=0))
-    			v_norm = new Vector3(look_vel.normalized.x, look_vel.normalized.y, look_vel.normalized.z).normalized;
+    			v_norm = look_vel.normalized;
 			else 
 				v_norm = Quaternion.Euler(0f, 5f*Time.deltaTime, 0f)*v_norm;			
 			// With dist 20 the camera sits 20 behind the heading and 5 above.
