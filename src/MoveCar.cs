@@ -95,24 +95,24 @@ public class MoveCar : MonoBehaviour {
 		
 		
 		bt1+=Time.fixedDeltaTime;
-		float mdc=500;
+		float max_torque=500;
 		// Every 3 s, cars not in first place get 650 torque instead of 500, which also raises
 		// braking.
 		if(bt1>bonus_time){
 		
 			if(GetComponent<CarOnTheTrack>() && GetComponent<CarOnTheTrack>().GetPlace()>1){
-				bonus_rpm=150;
+				bonus_torque=150;
 			}else{
-				bonus_rpm=0;
+				bonus_torque=0;
 			}
 			bt1=0;
 		}
-		mdc+=bonus_rpm;
+		max_torque+=bonus_torque;
 		// Braking adds drag from rpm. Example: 1000 rpm gives 300 on a rear wheel.
-		if(wheelBL.enabled) wheelBL.brakeTorque=breake_volume*mdc+Mathf.Abs(wheelBL.rpm)*0.3f;
-		if(wheelFL.enabled) wheelFL.brakeTorque=breake_volume*mdc+Mathf.Abs(wheelFL.rpm)*0.1f;
-		if(wheelBR.enabled) wheelBR.brakeTorque=breake_volume*mdc+Mathf.Abs(wheelBR.rpm)*0.3f;
-		if(wheelFR.enabled) wheelFR.brakeTorque=breake_volume*mdc+Mathf.Abs(wheelFR.rpm)*0.1f;
+		if(wheelBL.enabled) wheelBL.brakeTorque=breake_volume*max_torque+Mathf.Abs(wheelBL.rpm)*0.3f;
+		if(wheelFL.enabled) wheelFL.brakeTorque=breake_volume*max_torque+Mathf.Abs(wheelFL.rpm)*0.1f;
+		if(wheelBR.enabled) wheelBR.brakeTorque=breake_volume*max_torque+Mathf.Abs(wheelBR.rpm)*0.3f;
+		if(wheelFR.enabled) wheelFR.brakeTorque=breake_volume*max_torque+Mathf.Abs(wheelFR.rpm)*0.1f;
 		
 		
 		if(audio){
@@ -125,8 +125,8 @@ public class MoveCar : MonoBehaviour {
 			}
 		}
 		// Only the rear wheels drive.
-		if(wheelBL.enabled)wheelBL.motorTorque=mdc*vertical_axis;
-		if(wheelBR.enabled)wheelBR.motorTorque=mdc*vertical_axis;
+		if(wheelBL.enabled)wheelBL.motorTorque=max_torque*vertical_axis;
+		if(wheelBR.enabled)wheelBR.motorTorque=max_torque*vertical_axis;
 		
 		
 		float max_rota=25;
@@ -138,7 +138,7 @@ public class MoveCar : MonoBehaviour {
 	float bonus_time=3;
 	float bt1;
 	
-	float bonus_rpm=0;
+	float bonus_torque=0;
 	
 	bool first_collision=false;
 	
